@@ -119,6 +119,7 @@ public class ClickMineScript : MonoBehaviour
 					{
 						if (array_script.mineFieldArray[i,j,k].GetComponent<VariableScript>().value == -1)
 						{
+							delFlag (i, j, k);	// a flagged mine shows the mine marker, not the flag
 							caseBomb(i,j,k);
 						}
 					}

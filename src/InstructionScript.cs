@@ -46,11 +46,12 @@ public class InstructionScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs even when the script is disabled, since Unity sends mouse events to disabled scripts;
-	/// only the flag gates the movement.
+	/// Runs even when the script is disabled, since Unity sends mouse events to disabled scripts,
+	/// so a disabled item ignores the click here, as the other menu items do.
 	/// </summary>
 	void OnMouseDown()
 	{
+		if (this.enabled == false) return;
 		is_instructions = true;
 		my_instructions.enabled = true;
 		main_menu.GetComponentInChildren<StartScript>().enabled = false; // disable start
