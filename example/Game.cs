@@ -223,8 +223,7 @@ public class Game
 		foreach (Transform cube in field.transform)
 		{
 			VariableScript cell = cube.GetComponent<VariableScript>();
-			cubes[cell.x_pos, cell.y_pos, cell.z_pos] = cube.Cast<Transform>().FirstOrDefault()?.gameObject.name
-				?? (cube.GetComponent<Renderer>().material.color.a < 1 ? "empty" : "hidden");
+			cubes[cell.x_pos, cell.y_pos, cell.z_pos] = Shows(cube);
 		}
 		screen.AppendLine("cubes, x left to right, y top to bottom, front (z -2) | middle (z 0) | back (z 2):");
 		for (int y = 2; y >= 0; y--)
@@ -236,6 +235,10 @@ public class Game
 		}
 		return screen.ToString();
 	}
+
+	// What a cube shows: the marker that it carries, else emptied or hidden.
+	public static string Shows(Transform cube) => cube.Cast<Transform>().FirstOrDefault()?.gameObject.name
+		?? (cube.GetComponent<Renderer>().material.color.a < 1 ? "empty" : "hidden");
 
 	static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", v.x, v.y, v.z);
 }
