@@ -184,6 +184,7 @@ public class Game
 		Input.pressed = new bool[3];
 		Input.keyPressed = null;
 		Input.mouseX = Input.mouseY = 0;
+		UnityEngine.Object.EndOfFrame();
 	}
 
 	static List<MonoBehaviour> Behaviours() => GameObject.scene.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();

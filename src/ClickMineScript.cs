@@ -144,9 +144,8 @@ public class ClickMineScript : MonoBehaviour
 		array_script.mineFieldArray[x_val,y_val,z_val].GetComponent<VariableScript>().isVisible = true;
 		GameObject one_clone = Instantiate(one, my_vector,Quaternion.identity) as GameObject;
 		one_clone.transform.parent = array_script.mineFieldArray[x_val,y_val,z_val].transform;
-		// GetChild(0) assumes the new marker is the cube's only child; delFlag runs first to
-		// remove a flag.
-		my_transform = array_script.mineFieldArray[x_val,y_val,z_val].transform.GetChild(0);
+		// The clone itself, since a flag that delFlag destroyed stays a child until the frame ends.
+		my_transform = one_clone.transform;
 		my_transform.localRotation = Quaternion.identity;
 		my_transform.Rotate(270.0f,90.0f,0.0f);
 		my_transform.localPosition = new Vector3(0.0f,-0.05f,-0.45f);
@@ -157,7 +156,7 @@ public class ClickMineScript : MonoBehaviour
 		array_script.mineFieldArray[x_val,y_val,z_val].GetComponent<VariableScript>().isVisible = true;
 		GameObject two_clone = Instantiate(two, my_vector,Quaternion.identity) as GameObject;
 		two_clone.transform.parent = array_script.mineFieldArray[x_val,y_val,z_val].transform;
-		my_transform = array_script.mineFieldArray[x_val,y_val,z_val].transform.GetChild(0);
+		my_transform = two_clone.transform;
 		my_transform.localRotation = Quaternion.identity;
 		my_transform.Rotate(270.0f,0.0f,0.0f);
 		my_transform.localPosition = new Vector3(0.0f,-0.05f,-0.5f);
@@ -168,7 +167,7 @@ public class ClickMineScript : MonoBehaviour
 		array_script.mineFieldArray[x_val,y_val,z_val].GetComponent<VariableScript>().isVisible = true;
 		GameObject bomb_clone = Instantiate(mine, my_vector,Quaternion.identity) as GameObject;
 		bomb_clone.transform.parent = array_script.mineFieldArray[x_val,y_val,z_val].transform;
-		my_transform = array_script.mineFieldArray[x_val,y_val,z_val].transform.GetChild(0);
+		my_transform = bomb_clone.transform;
 		my_transform.localRotation = Quaternion.identity;
 		my_transform.Rotate(0.0f,180.0f,0.0f);
 		my_transform.localPosition = new Vector3(0.0f,0.00f,-0.5f);

@@ -37,6 +37,13 @@ public class GameTests
 	static string Shows(VariableScript cell) => Game.Shows(cell.transform);
 	static bool Front(VariableScript cell) => cell.transform.position.z < -1.5f;
 
+	// The marker that a cube shows stands on that cube, not on the cube that was clicked.
+	static void MarkerOnItsCube(VariableScript cell)
+	{
+		Vector3 marker = cell.transform.GetChild(0).position, cube = cell.transform.position;
+		Assert.True(Math.Abs(marker.x - cube.x) + Math.Abs(marker.y - cube.y) + Math.Abs(marker.z - cube.z) < 1);
+	}
+
 	static IEnumerable<VariableScript> Near(VariableScript[] cells, VariableScript cell) => cells.Where(n => n != cell
 		&& Math.Abs(n.x_pos - cell.x_pos) <= 1 && Math.Abs(n.y_pos - cell.y_pos) <= 1 && Math.Abs(n.z_pos - cell.z_pos) <= 1);
 
@@ -108,6 +115,7 @@ public class GameTests
 		Click(mines[0], "middle");
 		Click(mines[1]);
 		Assert.All(mines, m => Assert.Equal("mine", Shows(m)));
+		Assert.All(mines, MarkerOnItsCube);
 		Assert.Contains("splash shown 1.00  lose", game.Show());
 
 		VariableScript other = cells.First(c => Front(c) && !c.isMine);
@@ -138,10 +146,11 @@ public class GameTests
 	[Fact]
 	public void MiddleClickTogglesAFlagThatAFloodFillTakesOff()
 	{
-		Start(cells => cells.Any(c => Front(c) && c.value == 0));
+		Func<VariableScript[], VariableScript, bool> nextToACount = (cells, c) => Front(c) && c.value == 0 && Near(cells, c).Any(n => Front(n) && n.value > 0);
+		Start(cells => cells.Any(c => nextToACount(cells, c)));
 		VariableScript[] cells = Cells;
-		VariableScript empty = cells.First(c => Front(c) && c.value == 0);
-		VariableScript flagged = Near(cells, empty).First(Front);
+		VariableScript empty = cells.First(c => nextToACount(cells, c));
+		VariableScript flagged = Near(cells, empty).First(n => Front(n) && n.value > 0);
 		Click(flagged, "middle");
 		Assert.Equal("flag", Shows(flagged));
 		Click(flagged, "middle");
@@ -151,7 +160,8 @@ public class GameTests
 		Assert.Equal("flag", Shows(flagged));
 
 		Click(empty);
-		Assert.Equal(flagged.value == 0 ? "empty" : flagged.value.ToString(), Shows(flagged));
+		Assert.Equal(flagged.value.ToString(), Shows(flagged));
+		MarkerOnItsCube(flagged);
 		Click(empty, "middle");
 		Assert.Equal("empty", Shows(empty));
 	}

@@ -18,11 +18,21 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// Takes the object and its children out of the scene and off their parent at once.
-		public static void Destroy(GameObject obj)
+		static readonly List<GameObject> destroyed = new List<GameObject>();
+
+		// As in the engine, the object stays until the end of the frame.
+		public static void Destroy(GameObject obj) => destroyed.Add(obj);
+
+		// The host calls this at the end of each frame: takes the destroyed objects and their
+		// children out of the scene and off their parent.
+		public static void EndOfFrame()
 		{
-			obj.transform.parent = null;
-			obj.Leave();
+			foreach (GameObject obj in destroyed)
+			{
+				obj.transform.parent = null;
+				obj.Leave();
+			}
+			destroyed.Clear();
 		}
 	}
 
