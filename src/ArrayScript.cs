@@ -69,7 +69,7 @@ public class ArrayScript : MonoBehaviour
 			{
 				for (int k = 0; k < size; k++)
 				{
-					mineFieldArray[i,j,k] = Instantiate(mine, new Vector3(my_width, my_height, my_depth), Quaternion.identity) as GameObject;
+					mineFieldArray[i,j,k] = Instantiate(mine, new Vector3(my_width, my_height, my_depth), Quaternion.identity);
 					mineFieldArray[i,j,k].transform.parent = mine_field.transform;
 					mineFieldArray[i,j,k].GetComponent<VariableScript>().x_pos = i;
 					mineFieldArray[i,j,k].GetComponent<VariableScript>().y_pos = j;

@@ -142,7 +142,7 @@ public class ClickMineScript : MonoBehaviour
 	private void caseOne(int x_val, int y_val, int z_val)
 	{
 		array_script.mineFieldArray[x_val,y_val,z_val].GetComponent<VariableScript>().isVisible = true;
-		GameObject one_clone = Instantiate(one, my_vector,Quaternion.identity) as GameObject;
+		GameObject one_clone = Instantiate(one, my_vector,Quaternion.identity);
 		one_clone.transform.parent = array_script.mineFieldArray[x_val,y_val,z_val].transform;
 		// The clone itself, since a flag that delFlag destroyed stays a child until the frame ends.
 		my_transform = one_clone.transform;
@@ -154,7 +154,7 @@ public class ClickMineScript : MonoBehaviour
 	private void caseTwo(int x_val, int y_val, int z_val)
 	{
 		array_script.mineFieldArray[x_val,y_val,z_val].GetComponent<VariableScript>().isVisible = true;
-		GameObject two_clone = Instantiate(two, my_vector,Quaternion.identity) as GameObject;
+		GameObject two_clone = Instantiate(two, my_vector,Quaternion.identity);
 		two_clone.transform.parent = array_script.mineFieldArray[x_val,y_val,z_val].transform;
 		my_transform = two_clone.transform;
 		my_transform.localRotation = Quaternion.identity;
@@ -165,7 +165,7 @@ public class ClickMineScript : MonoBehaviour
 	private void caseBomb(int x_val, int y_val, int z_val)
 	{
 		array_script.mineFieldArray[x_val,y_val,z_val].GetComponent<VariableScript>().isVisible = true;
-		GameObject bomb_clone = Instantiate(mine, my_vector,Quaternion.identity) as GameObject;
+		GameObject bomb_clone = Instantiate(mine, my_vector,Quaternion.identity);
 		bomb_clone.transform.parent = array_script.mineFieldArray[x_val,y_val,z_val].transform;
 		my_transform = bomb_clone.transform;
 		my_transform.localRotation = Quaternion.identity;

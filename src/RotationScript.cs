@@ -55,7 +55,7 @@ public class RotationScript : MonoBehaviour
 
 					if (variable_script.isFlag == true)
 					{
-						GameObject flag_clone = Instantiate(flag, my_vector,Quaternion.identity) as GameObject;
+						GameObject flag_clone = Instantiate(flag, my_vector,Quaternion.identity);
 						flag_clone.transform.parent = my_cube.transform;
 						// Assumes the flag is the cube's only child, as unrevealed cubes carry no
 						// other marker.
